@@ -37,28 +37,25 @@ namespace UnityEngine
             if ((Object)original == null)
                 throw new ArgumentException("The Object you want to instantiate is null.");
 
-            var copies = new Dictionary<Object, Object>();
-            GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
-            GameObject copy = Copy(source, copies);
+            var component = (Component)(Object)original;
+            GameObject source = component.gameObject;
+            GameObject copy = Copy(source);
             copy.name = source.name + "(Clone)";
             copy.transform.parent = parent;
-            return (T)copies[original];
+            return (T)(Object)copy.components[source.components.IndexOf(component)];
         }
 
-        static GameObject Copy(GameObject source, Dictionary<Object, Object> copies)
+        static GameObject Copy(GameObject source)
         {
             var copy = new GameObject(source.name);
-            copies[source] = copy;
-            copies[source.transform] = copy.transform;
             foreach (Component component in source.components.Skip(1))
             {
                 var clone = (Component)component.MemberwiseClone();
                 clone.gameObject = copy;
                 copy.components.Add(clone);
-                copies[component] = clone;
             }
             foreach (Transform child in source.transform.children)
-                Copy(child.gameObject, copies).transform.parent = copy.transform;
+                Copy(child.gameObject).transform.parent = copy.transform;
             return copy;
         }
 
