@@ -140,12 +140,12 @@ namespace FENMERO.UI
             allViews.RemoveAll(q => q == null);
 
             var type = view.GetType();
-            var ahv = allViews.Find(q => q.GetType() == type);
+            var existingView = allViews.Find(q => q.GetType() == type);
 
-            if (ahv != null)
+            if (existingView != null)
             {
-                ahv.ShowView();
-                return ahv;
+                existingView.ShowView();
+                return existingView;
             }
             else
                 return CreateView(LoadViewPrefab(type));
