@@ -121,7 +121,6 @@ namespace FENMERO.UI
         {
             allViews.RemoveAll(q => q == null);
 
-            var type = typeof(T);
             // Matching is by exact runtime type, so a subclass of T does not count as T and gets
             // its own instance.
             var view = allViews.Find(q => q.GetType() == typeof(T));
@@ -132,7 +131,7 @@ namespace FENMERO.UI
                 return (T)view;
             }
             else
-                return (T)CreateView(LoadViewPrefab(type));
+                return (T)CreateView(LoadViewPrefab(typeof(T)));
         }
 
         public static View Show(View view)
